@@ -12,7 +12,7 @@ namespace ElectroNotify
     public class LocalTextSave
     {
         //initialize text file name
-        private const String txtFileName = "localdata.xml";
+        private const String txtFileName = "LocalData.xml";
 
         //in first case of program installed set merchant ID from web into local txt file"localdata.xml"
         public static Boolean LocalSaveMerchId(String merchId, String DBServer, String DBName, String DBUser, String DBPass, String State, String HomeDBServer, String RemoteDBServer)

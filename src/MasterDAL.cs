@@ -101,6 +101,7 @@ namespace ElectroNotify
             }
             catch (Exception exm)
             {
+                _ResBO.successInd = 0;
 
                 // Rollback can throw by itself. In that case its message is shown first, and the
                 // finally block then still shows the original exception.
