@@ -360,9 +360,8 @@ namespace ElectroNotify
                 da.Fill(ds);
                 DataTable dt = ds.Tables[0];
                 if (dt.Rows.Count > 0)
-                    ID = Convert.ToInt32(dt.Rows[0].ItemArray[0]);
+                    ID = Convert.ToDouble(dt.Rows[0].ItemArray[0]);
             }
-            ID = ID + 1;
             return ID;
         }
         /// <summary>
