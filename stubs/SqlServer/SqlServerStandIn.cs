@@ -319,6 +319,12 @@ namespace ElectroNotify.Stubs
                 return c.Type == 0xE7 || c.Type == 0xEF || c.Type == 0xA7 || c.Type == 0xAF;
             }
 
+            // nvarchar and nchar carry UTF-16, varchar and char the collation's code page.
+            static Encoding TextEncoding(Column c)
+            {
+                return c.Type == 0xE7 || c.Type == 0xEF ? Encoding.Unicode : Ansi;
+            }
+
             static Column ReadType(BinaryReader r)
             {
                 Column c = new Column { Type = r.ReadByte() };
@@ -375,7 +381,7 @@ namespace ElectroNotify.Stubs
                         return DBNull.Value;
                     bytes.Write(r.ReadBytes(n), 0, n);
                 }
-                return (c.Type == 0xE7 || c.Type == 0xEF ? Encoding.Unicode : Ansi).GetString(bytes.ToArray());
+                return TextEncoding(c).GetString(bytes.ToArray());
             }
 
             void WriteValue(Column c, object v)
@@ -402,7 +408,7 @@ namespace ElectroNotify.Stubs
                         w.Write(Convert.ToInt64(v));
                     return;
                 }
-                byte[] bytes = isNull ? null : (c.Type == 0xE7 || c.Type == 0xEF ? Encoding.Unicode : Ansi).GetBytes(Convert.ToString(v, CultureInfo.InvariantCulture));
+                byte[] bytes = isNull ? null : TextEncoding(c).GetBytes(Convert.ToString(v, CultureInfo.InvariantCulture));
                 if (c.Size != 0xFFFF)
                 {
                     w.Write((ushort)(isNull ? 0xFFFF : bytes.Length));
