@@ -54,10 +54,9 @@ namespace ElectroNotify.Tests
         public void SignUpSavesTheAssignedMerchantIdAndRefusesANumberSignedUpBefore()
         {
             StandIns.WriteLocalData(StandIns.Marker);
-            string first = null;
             Assert.Equal(new[] { "Customer Asha is signed up with merchant id ", "Splash" },
                 SignUp("Asha", "9811100001", "asha@example.com").Select(s => s.Split(new[] { "EN" }, 2, StringSplitOptions.None)[0]));
-            first = File.ReadLines(StandIns.LocalData).First();
+            string first = File.ReadLines(StandIns.LocalData).First();
             Assert.Equal(first, ClVariable.MerchantID);
             Assert.Equal(new[] { "ElectroNotify", "app_user", "app_password", "MH", StandIns.Server, StandIns.Server }, File.ReadLines(StandIns.LocalData).Skip(2));
 
