@@ -1,8 +1,11 @@
 using ElectroNotify.BO;
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
 
@@ -85,6 +88,13 @@ namespace ElectroNotify.Tests
         {
             // A CustomerMast without the sign-up's columns makes the procedure fail.
             module.NonQuery("create table CustomerMast(MerchId text)");
+            // A server that drops the connection: the sign-up fails with the cause, not on an unopened connection.
+            TcpListener dropping = new TcpListener(IPAddress.Loopback, 0);
+            dropping.Start();
+            dropping.BeginAcceptTcpClient(accepted => dropping.EndAcceptTcpClient(accepted).Close(), null);
+            ClVariable.RemoteDBServer = "127.0.0.1," + ((IPEndPoint)dropping.LocalEndpoint).Port;
+            Assert.Throws<SqlException>(() => new MasterDAL().DALInsertSignUp(new SignUpBO()));
+            dropping.Stop();
             ClVariable.RemoteDBServer = StandIns.Server;
             ClVariable.RemoteDBName = "ElectroNotify";
             ClVariable.MerchantID = "EN00009";

@@ -32,6 +32,7 @@ namespace ElectroNotify.Global
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
