@@ -116,7 +116,7 @@ namespace ElectroNotify
                 DataSet ds = new DataSet();
                 da.Fill(ds);
                 DataTable dt = ds.Tables[0];
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && dt.Rows[0].ItemArray[0] != DBNull.Value)
                     ID = Convert.ToInt32(dt.Rows[0].ItemArray[0]);
             }
             ID = ID + 1;
@@ -133,7 +133,7 @@ namespace ElectroNotify
                 DataSet ds = new DataSet();
                 da.Fill(ds);
                 DataTable dt = ds.Tables[0];
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && dt.Rows[0].ItemArray[0] != DBNull.Value)
                     ID = Convert.ToInt32(dt.Rows[0].ItemArray[0]);
             }
             ID = ID + 1;
@@ -147,12 +147,12 @@ namespace ElectroNotify
             int ID = 0;
             if (Query("select * from " + tablename + " " +condition+"").Rows.Count > 0)
             {
-                string str = "Select MAX( SUBSTRING(" + columnname + ", PATINDEX('%[0-9]%', " + columnname + "), LEN(" + columnname + "))) from " + tablename + " "+condition+"";
+                string str = "Select MAX( CAST(SUBSTRING(" + columnname + ", PATINDEX('%[0-9]%', " + columnname + "), LEN(" + columnname + ")) AS int)) from " + tablename + " "+condition+"";
                 SqlDataAdapter da = new SqlDataAdapter(str, cn);
                 DataSet ds = new DataSet();
                 da.Fill(ds);
                 DataTable dt = ds.Tables[0];
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && dt.Rows[0].ItemArray[0] != DBNull.Value)
                     ID = Convert.ToInt32(dt.Rows[0].ItemArray[0]);
             }
             ID = ID + 1;
@@ -214,7 +214,7 @@ namespace ElectroNotify
             SqlConnection cn = new SqlConnection(ConnectionString);
             SqlCommand cmd = new SqlCommand(sqlstr, cn);
             cn.Open();
-            SqlDataReader dr = cmd.ExecuteReader();
+            SqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
             return dr;
         }
         public static SqlDataReader RWebquery(string sqlstr)
@@ -222,7 +222,7 @@ namespace ElectroNotify
             SqlConnection cn = new SqlConnection(RemoteConnectionString);
             SqlCommand cmd = new SqlCommand(sqlstr, cn);
             cn.Open();
-            SqlDataReader dr = cmd.ExecuteReader();
+            SqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
             return dr;
         }
         public static SqlDataReader stringProcquery(string procname, string parameter, string variable)
@@ -232,7 +232,7 @@ namespace ElectroNotify
             cmd.CommandType = CommandType.StoredProcedure;
             cn.Open();
             cmd.Parameters.Add(parameter, SqlDbType.NVarChar).Value = variable;
-            SqlDataReader dr = cmd.ExecuteReader();
+            SqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
             return dr;
         }
         public static SqlDataReader intProcquery(string procname, string parameter, int variable)
@@ -242,7 +242,7 @@ namespace ElectroNotify
             cmd.CommandType = CommandType.StoredProcedure;
             cn.Open();
             cmd.Parameters.Add(parameter, SqlDbType.Int).Value = variable;
-            SqlDataReader dr = cmd.ExecuteReader();
+            SqlDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
             return dr;
         }
       
@@ -359,7 +359,7 @@ namespace ElectroNotify
                 DataSet ds = new DataSet();
                 da.Fill(ds);
                 DataTable dt = ds.Tables[0];
-                if (dt.Rows.Count > 0)
+                if (dt.Rows.Count > 0 && dt.Rows[0].ItemArray[0] != DBNull.Value)
                     ID = Convert.ToDouble(dt.Rows[0].ItemArray[0]);
             }
             return ID;
@@ -455,7 +455,7 @@ namespace ElectroNotify
         {
 
 
-            string url = "https://whitelable.website/api/send.php?number="+ CustNumber + "&type="+APItype+ "&message="+APIMsg+"&instance_id="+ InsId + "&access_token="+AccToken;
+            string url = "https://whitelable.website/api/send.php?number="+ WebUtility.UrlEncode(CustNumber) + "&type="+WebUtility.UrlEncode(APItype)+ "&message="+WebUtility.UrlEncode(APIMsg)+"&instance_id="+ WebUtility.UrlEncode(InsId) + "&access_token="+WebUtility.UrlEncode(AccToken);
             int response = getresponse(url);
             if (response == 1)
             {
@@ -466,7 +466,7 @@ namespace ElectroNotify
         {
 
 
-            string url = "https://whitelable.website/api/send.php?number=" + CustNumber + "&type=" + APItype + "&message=" + APIMsg +  "&media_url="+ MediaURL+ "&instance_id=" + InsId + "&access_token=" + AccToken;
+            string url = "https://whitelable.website/api/send.php?number=" + WebUtility.UrlEncode(CustNumber) + "&type=" + WebUtility.UrlEncode(APItype) + "&message=" + WebUtility.UrlEncode(APIMsg) +  "&media_url="+ WebUtility.UrlEncode(MediaURL)+ "&instance_id=" + WebUtility.UrlEncode(InsId) + "&access_token=" + WebUtility.UrlEncode(AccToken);
             int response = getresponse(url);
             if (response == 1)
             {

@@ -29,10 +29,24 @@ namespace ElectroNotify.Tests
             Assert.Equal(2, module.CountData("Bill", "BillNo", ""));
             Assert.Equal(350.5, module.SumValue("Bill", "Amount", ""));
             Assert.Equal(0, module.SumValue("Bill", "Amount", "where Party = 'Nobody'"));
+            module.NonQuery("insert into Bill values(3, null, 'Mani')");
+            Assert.Equal(0, module.SumValue("Bill", "Amount", "where Party = 'Mani'"));
             using (SqlDataReader dr = module.Rquery("select Party from Bill order by BillNo"))
             {
                 Assert.True(dr.Read());
                 Assert.Equal("Asha", dr.GetString(0));
+            }
+            // Closing the reader gives its connection back: one pooled connection serves them all.
+            string shared = module.ConnectionString;
+            module.ConnectionString += " Max Pool Size=1; Connect Timeout=2;";
+            try
+            {
+                for (int i = 0; i < 2; i++)
+                    module.Rquery("select 1").Close();
+            }
+            finally
+            {
+                module.ConnectionString = shared;
             }
         }
 
@@ -48,6 +62,10 @@ namespace ElectroNotify.Tests
             Assert.Equal(1, module.GetNextIDCond("Invoice", "InvId", "where Branch = 3"));
             Assert.Equal(13, module.GetStringTypeNextID("Invoice", "InvNo", ""));
             Assert.Equal(8, module.GetStringTypeNextID("Invoice", "InvNo", "where Branch = 1"));
+            module.NonQuery("insert into Invoice values(9, 'INV9', 3), (10, 'INV10', 3), (null, null, 4)");
+            Assert.Equal(11, module.GetStringTypeNextID("Invoice", "InvNo", "where Branch = 3"));
+            Assert.Equal(1, module.GetNextIDCond("Invoice", "InvId", "where Branch = 4"));
+            Assert.Equal(1, module.GetStringTypeNextID("Invoice", "InvNo", "where Branch = 4"));
         }
 
         [Fact]
@@ -131,11 +149,11 @@ namespace ElectroNotify.Tests
             string outbox = Path.GetTempFileName();
             HttpListener service = WhatsAppStandIn.Start(port, outbox);
             WebRequest.RegisterPrefix("https://whitelable.website/", new WhatsAppRedirect(port));
-            module.sendmsg("919811100001", "text", "Power is back", "INS1", "TOKEN1");
-            module.SendMediaMsg("919811100002", "media", "Bill", "http://example.com/bill.pdf", "INS1", "TOKEN1");
+            module.sendmsg("919811100001", "text", "Power is back & battery at 80% #1 ₹", "INS1", "TOKEN1");
+            module.SendMediaMsg("919811100002", "media", "Bill", "http://example.com/bill?no=7&year=2026", "INS1", "TOKEN1");
             module.sendmsg("919811100003", "text", "No token", "INS1", "");
             service.Stop();
-            Assert.Equal(new[] { "919811100001\ttext\tPower is back\t", "919811100002\tmedia\tBill\thttp://example.com/bill.pdf" }, File.ReadAllLines(outbox));
+            Assert.Equal(new[] { "919811100001\ttext\tPower is back & battery at 80% #1 ₹\t", "919811100002\tmedia\tBill\thttp://example.com/bill?no=7&year=2026" }, File.ReadAllLines(outbox));
             File.Delete(outbox);
         }
     }
