@@ -61,8 +61,8 @@ namespace ElectroNotify
 
                 // This holds up to 500 characters of the assigned merchant id. It is copied to
                 // ClVariable.MerchantID only on commit.
-                SqlParameter paramState = cmd.Parameters.Add("@_MerchId", SqlDbType.VarChar, 500);
-                paramState.Direction = ParameterDirection.Output;
+                SqlParameter paramMerchId = cmd.Parameters.Add("@_MerchId", SqlDbType.VarChar, 500);
+                paramMerchId.Direction = ParameterDirection.Output;
 
                 SqlParameter paramError = cmd.Parameters.Add("@ErrorCode", SqlDbType.Int);
                 paramError.Direction = ParameterDirection.Output;
@@ -95,7 +95,7 @@ namespace ElectroNotify
                     transaction.Commit();
                     ShowMessage(paramMessageToShow.Value.ToString());
                     _ResBO.successInd = 1;
-                    ClVariable.MerchantID = paramState.Value.ToString();
+                    ClVariable.MerchantID = paramMerchId.Value.ToString();
                 }
 
             }
