@@ -351,7 +351,7 @@ namespace ElectroNotify
         public static double SumValue(string tablename, string columnname, string condition)
         {
             SqlConnection cn = new SqlConnection(ConnectionString);
-            double ID = 0;
+            double sum = 0;
             if (Query("select * from " + tablename + " "+condition+"").Rows.Count > 0)
             {
                 string str = "select sum(" + columnname + ") from " + tablename + " "+condition+"";
@@ -360,9 +360,9 @@ namespace ElectroNotify
                 da.Fill(ds);
                 DataTable dt = ds.Tables[0];
                 if (dt.Rows.Count > 0 && dt.Rows[0].ItemArray[0] != DBNull.Value)
-                    ID = Convert.ToDouble(dt.Rows[0].ItemArray[0]);
+                    sum = Convert.ToDouble(dt.Rows[0].ItemArray[0]);
             }
-            return ID;
+            return sum;
         }
         /// <summary>
         /// Converts the whole-number part of a double to words.
