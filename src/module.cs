@@ -372,8 +372,6 @@ namespace ElectroNotify
         {
             int beforeFloatingPoint = (int)Math.Floor(doubleNumber);
             string beforeFloatingPointWord = NumberToWords(beforeFloatingPoint) + " ";
-            string afterFloatingPointWord =
-            SmallNumberToWord((int)((doubleNumber - beforeFloatingPoint) * 100), "") + " ";
             return beforeFloatingPointWord ;
         }
 
